@@ -19,7 +19,7 @@ namespace KSoPanevBD
     {
         /// <summary>
         /// Replaced in full by every Set_Appserver call, including the ones made during
-        /// reconnection; the old channel is not closed there.
+        /// reconnection; the old channel is aborted there.
         /// </summary>
         private KSoPanevBD.ServiceReference.IKSoPanevWCF com;
         private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
@@ -282,6 +282,8 @@ namespace KSoPanevBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+                ((IClientChannel)com).Abort();
             // Only the Channel is kept; the ServiceWrapper itself is not referenced after this
             // line.
             com = new ServiceWrapper<KSoPanevBD.ServiceReference.IKSoPanevWCF>(valueA, valueB).Channel;
@@ -329,13 +331,13 @@ namespace KSoPanevBD
             {
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException e)
             {
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
             }
             catch (Exception e)
             {

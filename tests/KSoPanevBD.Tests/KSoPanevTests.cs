@@ -162,10 +162,10 @@ namespace KSoPanevBD.Tests
         }
 
         [Fact]
-        public void ProgramLogin_ConElServidorCaido_DevuelveCeroYElError()
+        public void ProgramLogin_ConElServidorCaido_DevuelveUnoYElError()
         {
             Reiniciar("ana");
-            Assert.Equal(0, cliente.ProgramLogin(new object[] { "ana" }, out salida, out error));
+            Assert.Equal(1, cliente.ProgramLogin(new object[] { "ana" }, out salida, out error));
             Assert.NotEmpty(error);
         }
 
