@@ -31,11 +31,11 @@ namespace KSoPanevBD
         private object g_data_out;
         private string g_Txterror;
         /// <summary>
-        /// g_valueA and g_valueB hold the last Set_Appserver arguments so a reconnect reaches the
+        /// g_servidor and g_puerto hold the last Set_Appserver arguments so a reconnect reaches the
         /// same server.
         /// </summary>
-        private string g_valueA;
-        private string g_valueB;
+        private string g_servidor;
+        private string g_puerto;
         
 
         //Metodos Generales
@@ -271,22 +271,22 @@ namespace KSoPanevBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_puerto);
             // If ProgramLogin was never called, g_data_in is null and the login is sent with a
             // null array.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
         }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string pStServidor, string pStPuerto)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_servidor = pStServidor;
+            g_puerto = pStPuerto;
             if (com != null)
                 ((IClientChannel)com).Abort();
             // Only the Channel is kept; the ServiceWrapper itself is not referenced after this
             // line.
-            com = new ServiceWrapper<KSoPanevBD.ServiceReference.IKSoPanevWCF>(valueA, valueB).Channel;
+            com = new ServiceWrapper<KSoPanevBD.ServiceReference.IKSoPanevWCF>(pStServidor, pStPuerto).Channel;
         }
 
         private void OnChannelFaulted(object sender, System.EventArgs e)
